@@ -12,7 +12,7 @@ public class Trigger_Tutorial : MonoBehaviour
         {
             if(MENUS_MainAndPause.instance.english == true)
             {
-                CANVAS_Player.instance.Tutorial("Throw  a  toy  into  the  furnace.", 5);
+                CANVAS_Player.instance.Tutorial("Throw a toy into the furnace.", 5);
             }
             else
             {
