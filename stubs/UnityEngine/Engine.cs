@@ -70,10 +70,15 @@ namespace UnityEngine {
             jobs.Add(job);
         }
 
+        // The components of every object active in the hierarchy.
+        internal static List<T> Components<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps.OfType<T>()).ToList();
+
+        internal static List<T> Active<T>() where T : Behaviour => Components<T>().Where(c => c.enabled).ToList();
+
         static bool Runs(MonoBehaviour b) => b.started && b.enabled && b.gameObject.activeInHierarchy && !b.gameObject.destroyed;
 
         public static void Frame() {
-            List<MonoBehaviour> all = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps.OfType<MonoBehaviour>()).ToList();
+            List<MonoBehaviour> all = Components<MonoBehaviour>();
             foreach (MonoBehaviour b in all.Where(b => !b.awoken)) {
                 b.awoken = true;
                 Send(b, "Awake");
@@ -173,7 +178,7 @@ namespace UnityEngine {
         static string Path(Transform t) => t.parent is null ? t.name : Path(t.parent) + "/" + t.name;
 
         static void Show() {
-            foreach (Camera c in Physics.Active<Camera>()) Console.WriteLine($"camera {Path(c.transform)}");
+            foreach (Camera c in Active<Camera>()) Console.WriteLine($"camera {Path(c.transform)}");
             Console.WriteLine($"cursor {Cursor.lockState} visible {Cursor.visible}");
             foreach (GameObject o in objects.Where(o => o.activeInHierarchy)) {
                 string line = $"{Path(o.transform)} {o.transform.position}";

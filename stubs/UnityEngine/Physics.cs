@@ -84,11 +84,7 @@ namespace UnityEngine {
         internal static HashSet<(Rigidbody, Collider)> touching = new HashSet<(Rigidbody, Collider)>();
         internal static HashSet<(Collider, Collider)> inside = new HashSet<(Collider, Collider)>();
 
-        internal static IEnumerable<Collider> Live() =>
-            Engine.objects.SelectMany(o => o.comps.OfType<Collider>()).Where(c => c.Live).ToList();
-
-        internal static IEnumerable<T> Active<T>() where T : Behaviour =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps.OfType<T>()).Where(c => c.enabled).ToList();
+        internal static List<Collider> Live() => Engine.Components<Collider>().Where(c => c.Live).ToList();
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
             hit = default;
@@ -114,8 +110,8 @@ namespace UnityEngine {
         }
 
         internal static void Step(float dt) {
-            foreach (AI.NavMeshAgent agent in Active<AI.NavMeshAgent>()) agent.Walk(dt);
-            foreach (Rigidbody rb in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps.OfType<Rigidbody>()).Where(r => !r.isKinematic).ToList()) {
+            foreach (AI.NavMeshAgent agent in Engine.Active<AI.NavMeshAgent>()) agent.Walk(dt);
+            foreach (Rigidbody rb in Engine.Components<Rigidbody>().Where(r => !r.isKinematic)) {
                 if (rb.useGravity) rb.velocity.y -= 9.81f * dt;
                 Transform t = rb.transform;
                 Vector3 from = t.position, to = from + rb.velocity * dt;
@@ -139,7 +135,7 @@ namespace UnityEngine {
                 }
                 rb.velocity = Vector3.zero;
             }
-            List<Collider> live = Live().ToList();
+            List<Collider> live = Live();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in live.Where(c => c.isTrigger)) {
                 foreach (Collider c in live.Where(c => c.gameObject != trigger.gameObject && trigger.Overlaps(trigger.transform.position, c))) {
