@@ -13,8 +13,10 @@ public class MorseCodeLight : MonoBehaviour {
             if (morseCode[i].ToString() == "-") {
                 onTime = 0.6f;
             }
-            light.intensity = 1f;
-            yield return new WaitForSeconds(onTime);
+            if (morseCode[i].ToString() != " " && morseCode[i].ToString() != "/") {
+                light.intensity = 1f;
+                yield return new WaitForSeconds(onTime);
+            }
             light.intensity = 0f;
             float waitTime = 0.2f;
             if (morseCode[i].ToString() == " ") {

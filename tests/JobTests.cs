@@ -224,11 +224,18 @@ public class JobTests : GameTest {
     [Fact]
     public void AmbienceRingsKnocksAndBlinks() {
         string shown = "";
-        for (int i = 0; i < 60; i++) shown += Play("wait 0.5", "show");
+        int flashes = 0;
+        bool lit = false;
+        for (int i = 0; i < 360; i++) {
+            string now = Play("wait 0.1", "show");
+            shown += now;
+            if (now.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1") && !lit) flashes++;
+            lit = now.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1");
+        }
         Assert.Contains("sound bell", shown);
         Assert.Contains("sound door", shown);
-        Assert.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 0", shown);
-        Assert.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1", shown);
+        // One pass of the string, then its pause: a flash for each of its 41 dots and dashes, none for its gaps.
+        Assert.Equal(41, flashes);
     }
 
     class Near : System.Collections.Generic.IEqualityComparer<Vector3> {
