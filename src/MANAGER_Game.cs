@@ -99,6 +99,10 @@ public class MANAGER_Game : MonoBehaviour {
 
     public void RestartGame() {
         LoadScene("SampleScene", false);
+        Invoke("RestartGame_Finish", 1f); //after the unload, which is async
+    }
+
+    void RestartGame_Finish() {
         LoadScene("SampleScene", true, true);
         Invoke("BeginGame", 1f);
     }
