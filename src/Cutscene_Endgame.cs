@@ -29,7 +29,7 @@ public class Cutscene_Endgame : MonoBehaviour {
         clone.transform.localScale = Vector3.one * Random.Range(1.5f, 3f);
         currentChild++;
         if(currentChild == fireSpots.childCount) {
-            CancelInvoke();
+            CancelInvoke("CreateFire");
         }
     }
 }

@@ -101,7 +101,7 @@ namespace UnityEngine {
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.jobs.Add(new Engine.Job { owner = this, method = methodName, due = Engine.time + time, repeat = repeatRate });
 
-        public void CancelInvoke() => Engine.jobs.RemoveAll(j => j.owner == this && j.method != null);
+        public void CancelInvoke(string methodName) => Engine.jobs.RemoveAll(j => j.owner == this && j.method == methodName);
 
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(new Engine.Job { owner = this, routine = routine });
 
