@@ -195,7 +195,7 @@ public class PLAYER : MonoBehaviour {
 
     void DropToy(float throwForce = 1f) {
         heldToy.PickedUp(false, throwForce);
-        heldToy.transform.SetParent(null);
+        heldToy.transform.SetParent(TOYS.instance.transform);
         heldToy.ResetScale();
         heldToy.GetThrown();
         heldToy = null;
