@@ -223,15 +223,14 @@ public class JobTests : GameTest {
 
     [Fact]
     public void AmbienceRingsKnocksAndBlinks() {
-        string shown = "";
         int flashes = 0;
         bool lit = false;
         for (int i = 0; i < 360; i++) {
-            string now = Play("wait 0.1", "show");
-            shown += now;
-            if (now.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1") && !lit) flashes++;
-            lit = now.Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1");
+            bool on = Play("wait 0.1", "show").Contains("MorseCodeLight (0.00, 4.00, 12.00) light 1");
+            if (on && !lit) flashes++;
+            lit = on;
         }
+        string shown = output.ToString();
         Assert.Contains("sound bell", shown);
         Assert.Contains("sound door", shown);
         // One pass of the string, then its pause: a flash for each of its 41 dots and dashes, none for its gaps.
