@@ -15,8 +15,6 @@ public class TOYS : MonoBehaviour
 
     public int ToyCount()
     {
-        int i = 0;
-        i = transform.childCount;
-        return i;
+        return transform.childCount;
     }
 }
