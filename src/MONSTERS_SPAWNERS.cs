@@ -54,7 +54,7 @@ public class MONSTERS_SPAWNERS : MonoBehaviour
             isFirst = false;
             point = transform.GetChild(0);
         }
-        GameObject monster = Instantiate(monsterPref, point.position, Quaternion.identity, MONSTERS.instance.transform);
+        Instantiate(monsterPref, point.position, Quaternion.identity, MONSTERS.instance.transform);
     }
 
 }

@@ -41,7 +41,7 @@ public class Monster : MonoBehaviour {
             PLAYER.instance.EnemyAttacking(false);
         }
         PLAYER.instance.MonsterKilled();
-        GameObject clone = Instantiate(ghost, transform.position, Quaternion.identity);
+        Instantiate(ghost, transform.position, Quaternion.identity);
         Destroy(gameObject);
     }
 }
