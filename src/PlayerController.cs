@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour {
                 onDoubleJump = false;
                 playerYVelocity = doubleJumpForce;
             }
-            if ((int)(cc.collisionFlags & CollisionFlags.Above) != 0) {
+            if ((cc.collisionFlags & CollisionFlags.Above) != 0) {
                 if (playerYVelocity > 0) {
                     playerYVelocity = -1;
                 }
