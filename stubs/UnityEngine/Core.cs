@@ -226,7 +226,7 @@ namespace UnityEngine {
 
     public static class Time {
         public static float timeScale = 1;
-        public static float deltaTime => 0.02f * timeScale;
+        public static float deltaTime => Engine.step * timeScale;
     }
 
     public class WaitForSeconds {

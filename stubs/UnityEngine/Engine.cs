@@ -25,6 +25,7 @@ namespace UnityEngine {
         static Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static string building, active;
         internal static float time;
+        internal const float step = 0.02f; // the length of a frame, in seconds of game time
         public static bool quit;
 
         public static void Reset() {
@@ -131,7 +132,7 @@ namespace UnityEngine {
         }
 
         static void Wait(float seconds) {
-            for (int i = 0; i < MathF.Round(seconds / 0.02f); i++) Frame();
+            for (int i = 0; i < MathF.Round(seconds / step); i++) Frame();
         }
 
         public static void Command(string line) {
